@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+public sealed class MonoPInvokeCallbackAttribute : System.Attribute
+{
+    public MonoPInvokeCallbackAttribute(Type type) { }
+
+}

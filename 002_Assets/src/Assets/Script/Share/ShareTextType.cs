@@ -1,0 +1,5 @@
+public enum ShareTextType {
+	None,
+	ShareTarget,
+	ShareScore
+}
