@@ -62,6 +62,7 @@ public class TopLeftHeadScript : MonoBehaviour {
 	}
 	
 	private void OnHead() {
+		SetLoginMode (LoginManager.Instance.CurUser != null ? SUBVIEW_HASLOGIN : SUBVIEW_CHANGELOGIN);
 	}
 
 	private void PlayWelcome() {
