@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using AlvoZo;
 using DG.Tweening;
 using UnityEngine.SceneManagement;
-using JsonFx.Serialization;
+using JsonFx.Json;
 
 public class ArenaView : ViewBase
 {
@@ -162,6 +162,7 @@ public class ArenaView : ViewBase
 		best.text = "0";
 		cur = FindGO("go_top/cur_bg/cur").GetComponent<Text>();
 		target = FindGO("go_top/cup_bg/target").GetComponent<Text>();
+		target.text = TARGET_MIN.ToString();
 		setting = FindGO("go_top/setting").GetComponent<Button>();
 		setting.onClick.AddListener(() =>
 		{
@@ -1254,7 +1255,7 @@ public class ArenaView : ViewBase
 
 	public void TryGameOver()
 	{
-		if (PGSdk.IsAdLoaded(PGSdkAdsType.REWARDED_AD))
+		if (PGSdk.IsAdLoaded(PGSdkAdsType.VideoAds))
 		{
 			if (IsFirstGameOver)
 			{
@@ -1294,18 +1295,18 @@ public class ArenaView : ViewBase
 
 	private void PlayAdShort()
 	{
-		if (PGSdk.IsAdLoaded(PGSdkAdsType.INTERSTITIAL_AD))
+		if (PGSdk.IsAdLoaded(PGSdkAdsType.PageAds))
 		{
-			PGSdk.ShowAd(PGSdkAdsType.INTERSTITIAL_AD);
+			PGSdk.ShowAd(PGSdkAdsType.PageAds);
 		}
 	}
 
 	private void PlayAdLong()
 	{
 		Debug.Log("PlayAdLong");
-		if (PGSdk.IsAdLoaded(PGSdkAdsType.REWARDED_AD))
+		if (PGSdk.IsAdLoaded(PGSdkAdsType.VideoAds))
 		{
-			PGSdk.ShowAd(PGSdkAdsType.REWARDED_AD);
+			PGSdk.ShowAd(PGSdkAdsType.VideoAds);
 		}
 	}
 

@@ -33,7 +33,7 @@ public class ConfirmAdView : ViewBase
     }
     private void OnYesClick()
     {
-        PGSdk.ShowAd(PGSdkAdsType.REWARDED);
+        PGSdk.ShowAd(PGSdkAdsType.VideoAds);
     }
 
     public override void Close()

@@ -21,6 +21,10 @@ public class TargetView : ViewBase
         var btn2 = FindGO("center/panel/restart").GetComponent<Button>();
         btn2.onClick.AddListener(() => Restart());
         InitStar();
+        var effect = FindGO("center/effect");  //撒纸特效：先设数量再激活，Awake时建池
+        effect.SetActive(false);
+        effect.AddComponent<TexiaoPool>().spawnMaxNumber = 5;
+        effect.SetActive(true);
         InitRecommend();
     }
 
