@@ -3,18 +3,9 @@ using UnityEngine;
 using JsonFx.Json;
 
 //登录管理器：手机验证码登录、游客登录、切换账号
-public class LoginManager {
+public class LoginManager : Singleton<LoginManager> {
 	const string STOREGE_USERS = "loginUsers";
 	const string STOREGE_CUR_USER = "loginCurUser";
-	static LoginManager _instance;
-	public static LoginManager Instance {
-		get {
-			if (_instance == null)
-				_instance = new LoginManager ();
-			return _instance;
-		}
-	}
-
 	List<ZJUserInfo> _listUser = new List<ZJUserInfo> ();
 	ZJUserInfo _curUser;
 	public bool isBinding;

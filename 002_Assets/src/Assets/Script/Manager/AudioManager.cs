@@ -1,17 +1,8 @@
 using UnityEngine;
 
 //音频管理器
-public class AudioManager {
+public class AudioManager : Singleton<AudioManager> {
 	const string STOREGE_MUTE = "mute";
-	static AudioManager _instance;
-	public static AudioManager Instance {
-		get {
-			if (_instance == null)
-				_instance = new AudioManager();
-			return _instance;
-		}
-	}
-
 	AudioSource _source;
 
 	public object Init() {

@@ -2,16 +2,7 @@ using System;
 using System.Collections.Generic;
 
 //事件管理器
-public class EventManager {
-	static EventManager _instance;
-	public static EventManager Instance {
-		get {
-			if (_instance == null)
-				_instance = new EventManager();
-			return _instance;
-		}
-	}
-
+public class EventManager : Singleton<EventManager> {
 	Dictionary<EventName, List<Action<IEventData>>> _events = new Dictionary<EventName, List<Action<IEventData>>>();
 
 	public object Init() {

@@ -2,16 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 //资源管理器：从Resources加载
-public class ResManager {
-	static ResManager _instance;
-	public static ResManager Instance {
-		get {
-			if (_instance == null)
-				_instance = new ResManager();
-			return _instance;
-		}
-	}
-
+public class ResManager : Singleton<ResManager> {
 	public object Init() {
 		return null;
 	}

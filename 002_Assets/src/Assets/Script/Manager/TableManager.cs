@@ -2,16 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 //表格管理器：语言表 key,English,Chinese
-public class TableManager {
-	static TableManager _instance;
-	public static TableManager Instance {
-		get {
-			if (_instance == null)
-				_instance = new TableManager();
-			return _instance;
-		}
-	}
-
+public class TableManager : Singleton<TableManager> {
 	Dictionary<string, string[]> _lang;
 
 	public object Init() {

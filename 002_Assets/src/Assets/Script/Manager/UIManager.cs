@@ -3,16 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 //界面管理器：界面的类名为 名字+View
-public class UIManager {
-	static UIManager _instance;
-	public static UIManager Instance {
-		get {
-			if (_instance == null)
-				_instance = new UIManager();
-			return _instance;
-		}
-	}
-
+public class UIManager : Singleton<UIManager> {
 	GameObject _root;
 	Dictionary<string, ViewBase> _views = new Dictionary<string, ViewBase>();
 	List<string> _openViews = new List<string>();
