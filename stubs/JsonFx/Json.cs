@@ -20,9 +20,7 @@ namespace JsonFx.Json
 	{
 		public static T Deserialize<T>(string json)
 		{
-			if (typeof(T) == typeof(object))
-				return (T)ToObject(JsonDocument.Parse(json).RootElement);
-			return JsonSerializer.Deserialize<T>(json, new JsonSerializerOptions { IncludeFields = true });
+			return (T)ToObject(JsonDocument.Parse(json).RootElement);
 		}
 
 		static object ToObject(JsonElement e)
