@@ -144,6 +144,17 @@ public class EngineTests
 	}
 
 	[Fact]
+	public void VideoAdRunsOnlyTheLastFinishActionOncePerAd()
+	{
+		int first = 0, second = 0;
+		PGSdk.AddAdFinishAction(() => first++);
+		PGSdk.AddAdFinishAction(() => second++);
+		PGSdk.ShowAd(PGSdkAdsType.VideoAds);
+		PGSdk.ShowAd(PGSdkAdsType.VideoAds);
+		Assert.Equal((0, 2), (first, second));
+	}
+
+	[Fact]
 	public void QrCodeReadsBackAsTheShareLink()
 	{
 		string link = PGSdk.GetShareUrl();

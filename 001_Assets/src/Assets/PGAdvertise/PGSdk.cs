@@ -55,11 +55,11 @@ public static class PGSdk
     }
 
     /// <summary>
-    /// 视频广告看完后执行
+    /// 视频广告看完后执行（替换之前加的）
     /// </summary>
     public static void AddAdFinishAction(Action action)
     {
-        adFinishActions += action;
+        adFinishActions = action;
         adManager.AdFinishedEvent(OnAdFinished);
     }
 
