@@ -8,6 +8,7 @@ public class LoginTests
 	const string LOGIN = HEAD + "login/bg/login_phone/";
 	const string HAS = HEAD + "haslogin/bg/login_phone/";
 	const string CHANGE = HEAD + "change/bg/login_phone/";
+	const string ITEM = CHANGE + "scrollbg/scroll/Viewport/Content/item0(Clone)/";
 	const string CODE = @"sms to \+86 13800138000: code (\d+)";
 	const string TWO_USERS = "[{\"device\":\"dev1\",\"phone\":\"13800138000\"},{\"device\":\"dev2\",\"phone\":\"13900139000\"}]";
 
@@ -60,7 +61,6 @@ public class LoginTests
 	[Fact]
 	public void ChangeAccountListsDeletesPicksAndLogsOut()
 	{
-		const string ITEM = CHANGE + "scrollbg/scroll/Viewport/Content/item0(Clone)/";
 		GameRun game = new GameRun().Save(new int[25], 0, 0, users: TWO_USERS);
 		string output = game.Run("wait 1", "click " + HEAD + "head", "click " + HAS + "change", "click " + CHANGE + "kuang/down",
 			"show", "click " + ITEM + "del", "click mark1", "show", "click " + ITEM + "btn", "click " + CHANGE + "login", "wait 1",
@@ -70,6 +70,19 @@ public class LoginTests
 		Assert.DoesNotContain(ITEM + "phone: 138 0013 8000", deleted);
 		Assert.Contains(HEAD + "welcome/phone: 139 0013 9000", GameRun.After(output, "mark2"));
 		Assert.Contains("\"loginUsers\":\"[]\"", File.ReadAllText(Path.Combine(game.Data, "PlayerPrefs.json")));
+	}
+
+	[Fact]
+	public void DeletingTheSelectedAccountLeavesNobodyLoggedIn()
+	{
+		string output = new GameRun().Save(new int[25], 0, 0, users: TWO_USERS).Run("wait 1", "click " + HEAD + "head",
+			"click " + HAS + "change", "click " + CHANGE + "kuang/down", "click " + ITEM + "del", "click mark1", "show",
+			"click " + CHANGE + "login", "wait 1", "click " + HEAD + "head", "click " + CHANGE + "kuang/down", "click " + ITEM + "btn",
+			"click " + CHANGE + "login", "wait 1", "click " + HEAD + "head", "click " + HAS + "change", "click " + CHANGE + "kuang/down",
+			"click " + ITEM + "del", "click " + CHANGE + "back", "click " + HEAD + "head", "click mark2", "show");
+		Assert.DoesNotContain(CHANGE + "kuang/phone", GameRun.After(output, "mark1"));
+		Assert.DoesNotContain(HAS, GameRun.After(output, "mark2"));
+		Assert.Contains(LOGIN + "phone: \n", GameRun.After(output, "mark2"));
 	}
 
 	[Fact]

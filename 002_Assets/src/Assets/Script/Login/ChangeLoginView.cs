@@ -69,6 +69,10 @@ public class ChangeLoginView {
 	private void OnLoginChangeDelClick(IEventData edata) {
 		UserEventData data = edata as UserEventData;
 		LoginManager.Instance.DelUser (data.data);
+		if (_selectedUser == data.data) {
+			_selectedUser = null;
+			phone.text = string.Empty;
+		}
 		InitList ();
 	}
 

@@ -44,6 +44,8 @@ public class LoginManager : Singleton<LoginManager> {
 
 	public void DelUser(ZJUserInfo user) {
 		_listUser.Remove (user);
+		if (_curUser == user)
+			_curUser = null;
 		Save ();
 	}
 
