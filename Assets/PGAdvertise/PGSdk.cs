@@ -14,7 +14,7 @@ public static class PGSdk
 {
     private static PGAdManager adManager;
     private static Dictionary<string, object> config;
-    private static Action adFinishActions;
+    private static Action adFinishAction;
 
     public static void OnStart()
     {
@@ -59,14 +59,14 @@ public static class PGSdk
     /// </summary>
     public static void AddAdFinishAction(Action action)
     {
-        adFinishActions = action;
+        adFinishAction = action;
         adManager.AdFinishedEvent(OnAdFinished);
     }
 
     private static void OnAdFinished(ShowResult result)
     {
-        if (result == ShowResult.Finished && adFinishActions != null)
-            adFinishActions();
+        if (result == ShowResult.Finished && adFinishAction != null)
+            adFinishAction();
     }
 
     public static string GetShareUrl()

@@ -27,9 +27,9 @@ public class TexiaoPool : MonoBehaviour
         //一开始先获取特效池中的特效
        for (int i=0;i< spawnMaxNumber;i++)
        {
-            int aa = (UnityEngine.Random.Range(1, 11));
+            int imageIndex = UnityEngine.Random.Range(1, 11);
 
-            spawnGameObject= ResManager.Instance.LoadImage(("f" + aa)).gameObject;
+            spawnGameObject= ResManager.Instance.LoadImage("f" + imageIndex).gameObject;
             if (spawnGameObject == null)
             {
                 return;
@@ -44,56 +44,56 @@ public class TexiaoPool : MonoBehaviour
     //将提前获取的特效保存到特效集合中
     void AddToPool(GameObject obj)
     {
-        RemoveEnemy(obj);
+        RemoveEffect(obj);
     }
 
 
     //创建一个特效
-    public GameObject CreateEnemy()
+    public GameObject CreateEffect()
     {
 
-        GameObject spawnedEnemy = null;
-        int count = 0;
+        GameObject spawnedEffect = null;
+        int index = 0;
         //判断集合中是否还有特效
         if (spawnPool.Count != 0)
         {
             //随机获取一个特效出来
-            count = UnityEngine.Random.Range(0, spawnPool.Count);
-            spawnedEnemy = spawnPool[count];
+            index = UnityEngine.Random.Range(0, spawnPool.Count);
+            spawnedEffect = spawnPool[index];
        
         }
         else
         {
             //如果集合中没有特效，那么就重新获取一个特效
-            int aa = (UnityEngine.Random.Range(1, 11));
+            int imageIndex = UnityEngine.Random.Range(1, 11);
 
-             spawnedEnemy = ResManager.Instance.LoadImage(("f" + aa)).gameObject;
+             spawnedEffect = ResManager.Instance.LoadImage("f" + imageIndex).gameObject;
 
             //重新获取后，保存在集合中
-            AddToPool(spawnedEnemy);
+            AddToPool(spawnedEffect);
 
         }
         
         //让该特效显示
-        spawnedEnemy.SetActive(true);
+        spawnedEffect.SetActive(true);
         //修改该特效的树形结构
-        spawnedEnemy.transform.SetParent(null);
+        spawnedEffect.transform.SetParent(null);
         //将该特效移除库存集合
-        spawnPool.RemoveAt(count);
-        return spawnedEnemy;
+        spawnPool.RemoveAt(index);
+        return spawnedEffect;
     }
 
 
 
     //将特效移除显示集合，保存到库存集合
-    public void RemoveEnemy(GameObject lizi)
+    public void RemoveEffect(GameObject effect)
     {
 
 
-        spawnPool.Add(lizi);
+        spawnPool.Add(effect);
         //设置不显示
-        lizi.SetActive(false);
-        lizi.transform.SetParent(transform);
+        effect.SetActive(false);
+        effect.transform.SetParent(transform);
     }
 
 
@@ -109,7 +109,7 @@ public class TexiaoPool : MonoBehaviour
             for (int i = 0; i < spawnMaxNumber; i++)
             {
                 //获取特效
-                GameObject obj = CreateEnemy();
+                GameObject obj = CreateEffect();
                 obj.transform.SetParent(transform);
                 //修改特效显示的位置
                 int randX = Random.Range(-400, 400);
@@ -126,7 +126,7 @@ public class TexiaoPool : MonoBehaviour
                 else
                 {
                     //运动脚本开启
-                    obj.GetComponent<PaperControl>().enabled=true;
+                    cp.enabled=true;
                 }
                 
                 

@@ -1020,14 +1020,14 @@ public class ArenaView : ViewBase
 			if (rd == 1)
 			{
 				rule12unMatch = false;
-				bool exit = false;
+				bool canAdd = false;
 				debugStr += "50%选择可合成\r\n";
 				for (int i = 0; i < list.Count; i++)
 				{
 					list[i].PseudoScore = scoreList[0];
-					exit = CanAdd(list[i], false);
+					canAdd = CanAdd(list[i], false);
 					list[i].PseudoScore = list[i].Score;
-					if (exit)
+					if (canAdd)
 					{
 						findNum[0] = i;
 						debugStr += "可合成格子位置为：" + list[i].Index.ToString() + "\r\n"; 
@@ -1035,7 +1035,7 @@ public class ArenaView : ViewBase
 					}
 				}
 
-				if (!exit)
+				if (!canAdd)
 				{
 					debugStr += "没找到可合成格子\r\n";
 				}
@@ -1049,9 +1049,9 @@ public class ArenaView : ViewBase
 		if (scoreNum > RULE_1_NUM && rule12unMatch && findNum.Count > 0)
 		{
 			debugStr += "满足【规则1】\r\n";
-			bool exit = CanAdd(list[findNum[0]], true);
+			bool canAdd = CanAdd(list[findNum[0]], true);
 			debugStr += "格子位置为：" + list[findNum[0]].Index.ToString() + "\r\n";
-			if (exit)
+			if (canAdd)
 			{
 				debugStr += "存在可合成路线，重新创建\r\n";
 				findNum = MathUtil.RandomSome(list.Count, num);
@@ -1088,12 +1088,12 @@ public class ArenaView : ViewBase
 		DebugUtil.Log(debugStr);
 	}
 
-	bool CanAdd(GridChar grid, bool ingoreGridScore)
+	bool CanAdd(GridChar grid, bool ignoreGridScore)
 	{
 		
 		int v_score = 0;
 		int start = 1;
-	    if (ingoreGridScore)
+	    if (ignoreGridScore)
 	    {
 		    start = 0;
 	    }
@@ -1119,7 +1119,7 @@ public class ArenaView : ViewBase
 
 							if (data1.Value.PseudoScore == data2.Value.PseudoScore && !data1.Key.Equals(data2.Key))
 							{
-								if (data1.Value.PseudoScore == grid.PseudoScore || ingoreGridScore)
+								if (data1.Value.PseudoScore == grid.PseudoScore || ignoreGridScore)
 								{
 									if (grid.Index.x >= minx && grid.Index.x <= maxx && grid.Index.y >= miny && grid.Index.y <= maxy)
 									{
@@ -1471,13 +1471,13 @@ public class ArenaView : ViewBase
 
 	int _newHandStep = 0;
 	int _lineIndex = 0;
-	Image CreateLine(Vector3 targetPos, Vector3 edgePos, Direct k)
+	Image CreateLine(Vector3 targetPos, Vector3 edgePos, Direct direct)
     {
 	    Image line = lines[_lineIndex++];
 	    line.transform.localPosition = targetPos;
         line.gameObject.SetActive(true);
 	    line.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, (targetPos - edgePos).magnitude);
-        line.transform.localRotation = Quaternion.Euler(0, 0, GetRotationZ(k));
+        line.transform.localRotation = Quaternion.Euler(0, 0, GetRotationZ(direct));
 
         ball.transform.localPosition = targetPos;
         ball.gameObject.SetActive(true);
