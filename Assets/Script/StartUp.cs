@@ -3,7 +3,7 @@ using System.Collections;
 using AlvoZo;
 
 public class StartUp : MonoBehaviour {
-	const long CLICK_AGAIN_EXIT_TIME = 3000 * 10000;//安卓返回按钮在∆t 3s内点击两次可退出游戏 
+	const long CLICK_AGAIN_EXIT_TIME = 3000 * System.TimeSpan.TicksPerMillisecond;//安卓返回按钮在∆t 3s内点击两次可退出游戏 
 	long _btnBackTick;
 
 

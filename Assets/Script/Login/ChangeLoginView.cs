@@ -94,7 +94,7 @@ public class ChangeLoginView {
 			ChangeLoginItem item = null;
 			if (i > _listUser.Count - 1) {
 				item = new ChangeLoginItem();
-				GameObject go = GameObject.Instantiate(scrollItem) as GameObject;
+				GameObject go = GameObject.Instantiate(scrollItem);
 				item.InitUI(go);
 				UIUtil.SetParent(go, content);
 				_listUser.Add(item);

@@ -28,7 +28,7 @@ public class PaperControl : MonoBehaviour {
 
 	    if (count <= 60)
 	    {
-	        if (count <= 30&&count<-2)
+	        if (count < -2)
 	        {
 	            Destroy(gameObject);
 	        }

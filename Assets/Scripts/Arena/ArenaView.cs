@@ -90,7 +90,6 @@ public class ArenaView : ViewBase
         base.InitUI(go);
 		int x = 0;
 		int y = 0;
-		int column = COLUMN;
 
 		goCenter = FindGO("go_center");
 		GameObject go_center_bg = FindGO("go_center/bg");
@@ -104,7 +103,7 @@ public class ArenaView : ViewBase
 		GameObject bg = null;
         for (int i = 0; i < ROW; i++)
 		{
-			for (int j = 0; j < column; j++)
+			for (int j = 0; j < COLUMN; j++)
 			{
 				bg = GameObject.Instantiate(grid);
 				bg.SetActive(true);
@@ -546,7 +545,7 @@ public class ArenaView : ViewBase
                 Image line = CreateLine(StartPos, endPos, direct);
 
                 //放大
-                var t1 = line.transform.DOScaleX(((float)moveNum + (float)moveDistanceOffset) / targetIndex, MOVE_TIME * .9f);
+                var t1 = line.transform.DOScaleX(((float)moveNum + moveDistanceOffset) / targetIndex, MOVE_TIME * .9f);
                 t1.SetUpdate(true);
                 t1.SetEase(Ease.OutQuad);
                 t1.OnComplete(() =>
@@ -642,7 +641,6 @@ public class ArenaView : ViewBase
             if (move.ScoreAdded)
 			{
 				Vector3 scale = move.Grid.GO.transform.localScale;
-				scale = new Vector3(scale.x, scale.y, scale.z);
 				move.Grid.GO.transform.localScale *= MOVE_TIME;
 				Tween tween = move.Grid.GO.transform.DOScale(scale, MOVE_TIME);
 				tween.SetEase(Ease.OutBack);
@@ -1091,7 +1089,6 @@ public class ArenaView : ViewBase
 	bool CanAdd(GridChar grid, bool ignoreGridScore)
 	{
 		
-		int v_score = 0;
 		int start = 1;
 	    if (ignoreGridScore)
 	    {
@@ -1123,7 +1120,6 @@ public class ArenaView : ViewBase
 								{
 									if (grid.Index.x >= minx && grid.Index.x <= maxx && grid.Index.y >= miny && grid.Index.y <= maxy)
 									{
-										v_score = data1.Value.PseudoScore;
 										return true;
 									}
 								}
@@ -1243,8 +1239,7 @@ public class ArenaView : ViewBase
 		get
 		{
             int value = StorageUtil.GetInt(ArenaConfig.STOREGE_ISFIRST_GAMEOVER);
-            bool result = value == 1 ? true : false;
-            return result;
+            return value == 1;
 		}
 		set
 		{
@@ -1393,19 +1388,16 @@ public class ArenaView : ViewBase
 
 	string GameDataToJson()
     {
-		string result = string.Empty;
         List<AlvoZo.GridCharSDK> listGrids = new List<AlvoZo.GridCharSDK>();
         foreach (var item in dicGrid)
         {
 			listGrids.Add(item.Value.ToSDKData());
         }
-		result = JsonWriter.Serialize(listGrids);
-		return result;
+		return JsonWriter.Serialize(listGrids);
     }
 
 	public void LoadData(){
 		string jsonGrid = StorageUtil.GetString("grids");
-		string jsonMe = StorageUtil.GetString("grids");
 
 		object gridsData = JsonReader.Deserialize<object>(jsonGrid);
 		object[] arrGrid = (object[])gridsData;

@@ -115,10 +115,10 @@ namespace AlvoZo
         {
             if (name == "1")
                 name = "2";
-            int temp;
-            if (int.TryParse(name, out temp))
+            int number;
+            if (int.TryParse(name, out number))
             {
-                if (int.Parse(name) >= 16384)
+                if (number >= 16384)
                 {
                     name = "16384";
                 }

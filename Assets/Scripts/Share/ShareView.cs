@@ -65,9 +65,9 @@ public class ShareView : MonoBehaviour
         int height = UnityEngine.Screen.height; //设置图片大小
 
         //设置分享图片的宽
-        int shareWidth = (int)Mathf.Min(width, (float)UnityEngine.Screen.height / 1920f * 1080f);
+        int shareWidth = (int)Mathf.Min(width, height / 1920f * 1080f);
 
-        this.shareText.text = score.ToString();
+        this.shareText.text = score;
         switch (shareTextType)
         {
             case ShareTextType.ShareScore:

@@ -8,7 +8,6 @@ class XinjiemianView : ViewBase
     public override void InitUI(GameObject go)
     {
         base.InitUI(go);
-        btn = FindGO("center/vol").GetComponent<Button>();
         btn = FindComponent<Button>("center/vol");
         var img = btn.gameObject.GetComponent<Image>();
         img.sprite = ResManager.Instance.LoadSprite("bg2");
