@@ -119,9 +119,10 @@ public class ArenaTests
 			"click UIRoot/setting/back", "click UIRoot/setting/back", "click " + G + "grid22", "wait 2");
 		Assert.Contains("not on screen: UIRoot/setting/back", muted);
 		Assert.DoesNotContain("sound:", muted);
-		string unmuted = game.Save(Board((1, 4), (3, 4), (21, 2), (23, 2)), 0, 0).Run("wait 1", "click " + G + "grid02", "wait 2",
+		// Two pairs to merge after unmuting: the tile that the first move spawns may take grid22.
+		string unmuted = game.Save(Board((1, 4), (3, 4), (21, 2), (23, 2), (41, 2), (43, 2)), 0, 0).Run("wait 1", "click " + G + "grid02", "wait 2",
 			"click UIRoot/arena/go_top/setting", "click UIRoot/setting/center/panel/vol", "key Escape", "wait 1",
-			"click UIRoot/setting/back", "click " + G + "grid22", "wait 2");
+			"click UIRoot/setting/back", "click " + G + "grid22", "wait 2", "click " + G + "grid42", "wait 2");
 		Assert.Matches("^(?:(?!sound:).)*not on screen: UIRoot/setting/back.*sound: Sounds/merge", unmuted.Replace("\n", " "));
 	}
 }
