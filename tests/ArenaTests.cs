@@ -2,7 +2,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// The arena's jobs through the host: start, tutorial, moves, continue, goal, game over, settings.
+// The arena, played through the host: start, tutorial, moves, continue, goal, game over, settings.
 public class ArenaTests
 {
 	const string G = GameRun.GRID;

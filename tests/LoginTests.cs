@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-// Login's jobs through the host: phone code, tourist and binding, switching account, back key.
+// Login, used through the host: phone code, tourist and binding, switching account, back key.
 public class LoginTests
 {
 	const string HEAD = "UIRoot/topleftHead/";

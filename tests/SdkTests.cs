@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using SixLabors.ImageSharp;
 using Xunit;
 
-// The PG SDK's jobs through the host: second chance, recommend ad, share image, other games.
+// The PG SDK, used through the host: second chance, recommend ad, share image, other games.
 public class SdkTests
 {
 	const string G = GameRun.GRID;

@@ -192,8 +192,8 @@ public class ArenaView : ViewBase
 	public void InitData()
 	{
 
-		int hasScore = StorageUtil.GetInt(ArenaConfig.STOREGE_IS_OLD_DRIVER);
-		if (hasScore != 1)
+		int isOldDriver = StorageUtil.GetInt(ArenaConfig.STOREGE_IS_OLD_DRIVER);
+		if (isOldDriver != 1)
 		{
 			InitNewHand();
 		}
